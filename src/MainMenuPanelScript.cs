@@ -62,6 +62,7 @@ public class MainMenuPanelScript : MonoBehaviour
     public void OnInAppPurchaseComplete()
     {
         PrefManager.SetHasPremium(true);
+        RefreshUis();
     }
 
     public void OnClickRatingButton()

@@ -62,12 +62,3 @@ public class ShopPanelScript : UIScreen {
     }
 }
 
-public interface InAppProduct {
-
-}
-public class LifeProduct : InAppProduct {
-    public int lifes;
-}
-public class HoldProduct : InAppProduct {
-    public int holds;
-}

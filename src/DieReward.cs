@@ -1,0 +1,10 @@
+using MyGame;
+
+public class DieReward : Reward
+{
+    public override RewardType GetRewardType()
+    {
+        // Costs a life.
+        return RewardType.DIE;
+    }
+}

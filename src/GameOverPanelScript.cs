@@ -1,0 +1,5 @@
+/// <summary>
+/// Game-over screen; the top-score panel shows the result.
+/// </summary>
+public class GameOverPanelScript : UIScreen {
+}
