@@ -86,7 +86,10 @@ public class JobTests : GameTest
         var groups = Active<BlockGroup>();
         Assert.True(groups.Max(g => g.position.y + g.height) >= cameraY + 10f);
         Assert.All(groups, g => Assert.True(g.position.y + g.height >= cameraY - 10.5f));
+        Assert.Equal(Ball.position.y + 3f, cameraY, 1);
         Assert.InRange(Engine.all.Count(o => o.GetComponent<BlockGroup>() != null), 6, 20);
+        Assert.InRange(Engine.all.Count(o => o.GetComponent<RewardPoolObj>() != null), 5, 20);
+        Assert.Empty(Active<DieReward>());
     }
 
     [Fact]
