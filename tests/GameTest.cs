@@ -40,6 +40,11 @@ public abstract class GameTest : IDisposable
 
     protected static Transform Ball => GameObject.Find("Ball").transform;
 
+    protected static float BallSpeed => Ball.GetComponent<PlayerController>().speed;
+
+    /// <summary>How many live objects, pooled ones and prefabs too, have a T.</summary>
+    protected static int Copies<T>() => Engine.all.Count(o => o.GetComponent<T>() != null);
+
     protected static string TextOf(string name) => GameObject.Find(name).GetComponent<Text>().text;
 
     protected static string SpriteOf(string name) => GameObject.Find(name).GetComponent<Image>().sprite.name;

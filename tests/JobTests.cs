@@ -60,7 +60,7 @@ public class JobTests : GameTest
     public void TapToStartRollsTheBallAndTurnsInputOn()
     {
         Run("click PlayNow", "frames 2", "click TapToStart");
-        Assert.Equal(Player.START_SPEED, GameObject.Find("Ball").GetComponent<PlayerController>().speed);
+        Assert.Equal(Player.START_SPEED, BallSpeed);
         Assert.True(GameObject.Find("InputController").GetComponent<InputController>().active);
         Assert.False(Shown("TapToStart"));
         Run("frames 30");
@@ -87,8 +87,8 @@ public class JobTests : GameTest
         Assert.True(groups.Max(g => g.position.y + g.height) >= cameraY + 10f);
         Assert.All(groups, g => Assert.True(g.position.y + g.height >= cameraY - 10.5f));
         Assert.Equal(Ball.position.y + 3f, cameraY, 1);
-        Assert.InRange(Engine.all.Count(o => o.GetComponent<BlockGroup>() != null), 6, 20);
-        Assert.InRange(Engine.all.Count(o => o.GetComponent<RewardPoolObj>() != null), 5, 20);
+        Assert.InRange(Copies<BlockGroup>(), 6, 20);
+        Assert.InRange(Copies<RewardPoolObj>(), 5, 20);
         Assert.Empty(Active<DieReward>());
     }
 
@@ -179,13 +179,13 @@ public class JobTests : GameTest
     public void TryAgainReplaysTheModeAndMainMenuGoesBack()
     {
         Play("PlayNow");
-        var groups = Engine.all.Count(o => o.GetComponent<BlockGroup>() != null);
+        var groups = Copies<BlockGroup>();
         EndRun();
         Run("click TryAgain", "frames 1");
         Assert.False(Shown("TopScorePanel"));
         Assert.Equal(GameMode.NORMAL, Level.currentGameMode);
         Assert.Equal(3, Level.health);
-        Assert.True(Engine.all.Count(o => o.GetComponent<BlockGroup>() != null) >= groups);
+        Assert.True(Copies<BlockGroup>() >= groups);
         EndRun();
         Run("click MainMenu", "frames 1");
         Assert.True(Shown("PlayNow"));

@@ -78,10 +78,10 @@ public class RuleTests : GameTest
     {
         Run("click PlayNow", "frames 2", "click Pause", "click Resume");
         Assert.Equal(LevelManager.State.WAITING, Level.currentGameState);
-        Assert.Equal(0f, GameObject.Find("Ball").GetComponent<PlayerController>().speed);
+        Assert.Equal(0f, BallSpeed);
         Run("click TapToStart", "click Pause", "click Resume");
         Assert.Equal(LevelManager.State.PLAYING, Level.currentGameState);
-        Assert.Equal(Player.START_SPEED, GameObject.Find("Ball").GetComponent<PlayerController>().speed);
+        Assert.Equal(Player.START_SPEED, BallSpeed);
     }
 
     [Fact]
