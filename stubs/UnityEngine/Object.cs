@@ -105,7 +105,7 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
 
-        internal override bool alive => !destroyed && !gameObject.destroyed;
+        internal override bool alive => gameObject.alive;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
 
