@@ -214,7 +214,7 @@ public static class Program
         var scroll = Make("TutorialScroll", tutorial, typeof(RectTransform), typeof(ScrollRect));
         ((RectTransform)scroll.transform).rect = new Rect(0, 0, Screen.width, 400);
         var content = (RectTransform)Make("TutorialContent", scroll, typeof(RectTransform)).transform;
-        content.rect = new Rect(0, 0, 3 * Screen.width + 40, 400);
+        content.rect = new Rect(0, 0, 3 * Screen.width, 400);
         scroll.GetComponent<ScrollRect>().content = content;
         var pages = Enumerable.Range(0, 3).Select(i =>
         {

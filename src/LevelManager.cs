@@ -244,6 +244,12 @@ public class LevelManager : MonoBehaviour
         }
     }
 
+    void OnDestroy()
+    {
+        // A hold still pressed when the manager goes must not call back into it on release.
+        InputController.OnTouchUp -= OnTouchUp;
+    }
+
     void OnDoubleTouch()
     {
         // With no holds left a double touch does nothing.

@@ -95,7 +95,7 @@ public class TutorialScrollPanel : MonoBehaviour, IBeginDragHandler, IEndDragHan
                 StartCoroutine(lastAutoPositioningCor);
             }
             else {
-                float extra = scrollRect.content.rect.size.x % rectTransform.rect.size.x;
+                float extra = scrollRect.content.anchoredPosition.x % rectTransform.rect.size.x;
                 if (!isAutoPositioning && Mathf.Abs(extra) > 0) {
 
                     // A slow release snaps to whichever page is nearest the current offset.
@@ -117,7 +117,7 @@ public class TutorialScrollPanel : MonoBehaviour, IBeginDragHandler, IEndDragHan
         // is within 1 unit.
         while ((scrollRect.content.anchoredPosition - anchorPosForIndex).sqrMagnitude > 1) {
             scrollRect.content.anchoredPosition = Vector2.Lerp(scrollRect.content.anchoredPosition, anchorPosForIndex, 5 * Time.deltaTime);
-            normlized = (startDistance - (scrollRect.content.anchoredPosition.x - anchorPosForIndex.x)) / startDistance;
+            normlized = (startDistance - Mathf.Abs(scrollRect.content.anchoredPosition.x - anchorPosForIndex.x)) / startDistance;
             // Selection updates partway through the move, so the dots change before the snap ends.
             if (normlized > .5f && selectionIndex != index) {
                 selectionIndex = index;
