@@ -130,8 +130,8 @@ public class ObjectPoolManager : MonoBehaviour
         {
             // The first prefab of a type decides its group kind, so id and non-id prefabs must not
             // share a type.
-            var pool = set.poolObjPrefab as PoolObjWithId;
-            if (pool != null)
+            var prefabWithId = set.poolObjPrefab as PoolObjWithId;
+            if (prefabWithId != null)
             {
                 if (!typeVsPoolObjDict.ContainsKey(set.poolObjPrefab.GetPoolObjType()))
                 {
@@ -139,10 +139,10 @@ public class ObjectPoolManager : MonoBehaviour
                 }
                 // Creates an empty queue for every id up front, so a random id can be drawn before
                 // any copy exists.
-                var x = (GroupPoolGroup)typeVsPoolObjDict[set.poolObjPrefab.GetPoolObjType()];
-                if (!x.idVsPoolObjDict.ContainsKey(pool.id))
+                var group = (GroupPoolGroup)typeVsPoolObjDict[set.poolObjPrefab.GetPoolObjType()];
+                if (!group.idVsPoolObjDict.ContainsKey(prefabWithId.id))
                 {
-                    x.idVsPoolObjDict.Add(pool.id, new Queue<PoolObj>());
+                    group.idVsPoolObjDict.Add(prefabWithId.id, new Queue<PoolObj>());
                 }
             }
             else

@@ -137,15 +137,15 @@ public class TutorialScrollPanel : MonoBehaviour, IBeginDragHandler, IEndDragHan
     }
 
     private int GetNearIndexInCurrentState() {
-        // Whole-unit page from the offset. An offset of 1000 with width 400 gives e 2 and
+        // Whole-unit page from the offset. An offset of 1000 with width 400 gives page index 2 and
         // remainder 200, which rounds up to page 3.
-        int e = (int)(-scrollRect.content.anchoredPosition.x) / (int)rectTransform.rect.size.x;
-        int q = (int)(-scrollRect.content.anchoredPosition.x) % (int)rectTransform.rect.size.x;
-        if (q >= rectTransform.rect.size.x / 2) {
-            return Mathf.Clamp(e + 1, 0, tiles.Length - 1);
+        int pageIndex = (int)(-scrollRect.content.anchoredPosition.x) / (int)rectTransform.rect.size.x;
+        int remainder = (int)(-scrollRect.content.anchoredPosition.x) % (int)rectTransform.rect.size.x;
+        if (remainder >= rectTransform.rect.size.x / 2) {
+            return Mathf.Clamp(pageIndex + 1, 0, tiles.Length - 1);
         }
         else {
-            return e;
+            return pageIndex;
         }
 
 
