@@ -1,5 +1,4 @@
 using System;
-using System.Runtime.InteropServices;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -24,7 +23,6 @@ public class TopScoreTilePanelScript : UIScreen, IUIInit<TopScoreTilePanelScript
         dateTxt.color = tile.isMarked ? normalAndHighLightDateColor[1] : normalAndHighLightDateColor[0];
     }
 
-    [StructLayout(LayoutKind.Sequential, Size = 1)]
     public struct ViewModel {
         public TopScoreAndDate topScoreAndDate { get; set; }
         public bool isMarked { get; set; }
