@@ -4,5 +4,5 @@ using System;
 /// Screens filled from a view model of type T. Callback may be left out.
 /// </summary>
 public interface IUIInit<T> {
-    void Init(T tile, Action Callback = null);
+    void Init(T viewModel, Action Callback = null);
 }

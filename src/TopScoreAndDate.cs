@@ -38,8 +38,8 @@ public static class ExtensionsScript {
     /// Select is deferred, so the stored list is read only when the result is enumerated.
     /// </summary>
     public static IEnumerable<TopScoreAndDate> ToTopScoreAndDates(this TopScoreAndDateListJson topScoreAndDateListJson) {
-        return topScoreAndDateListJson.topScoreAndDateJsons.Select((TopScoreAndDateListJson.TopScoreAndDateJson tile) =>
-              new TopScoreAndDate() { date = new System.DateTime(tile.date), score = tile.score });
+        return topScoreAndDateListJson.topScoreAndDateJsons.Select((TopScoreAndDateListJson.TopScoreAndDateJson topScoreAndDateJson) =>
+              new TopScoreAndDate() { date = new System.DateTime(topScoreAndDateJson.date), score = topScoreAndDateJson.score });
 
     }
 }

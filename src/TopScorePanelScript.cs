@@ -12,34 +12,34 @@ public class TopScorePanelScript : UIScreen, IUIInit<TopScorePanelScript.ViewMod
     /// Throws when there are more scores than tile panels. Panels beyond the score count are
     /// hidden.
     /// </summary>
-    public void Init(ViewModel tile, Action Callback = null) {
+    public void Init(ViewModel viewModel, Action Callback = null) {
 
-        if (topScoreTilePanels.Length < tile.topScoreList.Count) {
+        if (topScoreTilePanels.Length < viewModel.topScoreList.Count) {
             throw new Exception("The TopScore tiles is not Enough.Please add some");
         }
 
         // The current score line is shown only when hasCurrentScore is set.
-        currentScoreTxt.gameObject.SetActive(tile.hasCurrentScore);
-        if (tile.hasCurrentScore) {
-            currentScoreTxt.text = "Score : " + tile.currentScore;
+        currentScoreTxt.gameObject.SetActive(viewModel.hasCurrentScore);
+        if (viewModel.hasCurrentScore) {
+            currentScoreTxt.text = "Score : " + viewModel.currentScore;
         }
 
         for (int a = 0; a < topScoreTilePanels.Length; a++) {
-            topScoreTilePanels[a].gameObject.SetActive((a < tile.topScoreList.Count));
+            topScoreTilePanels[a].gameObject.SetActive((a < viewModel.topScoreList.Count));
 
-            if (a < tile.topScoreList.Count) {
+            if (a < viewModel.topScoreList.Count) {
                 // Every row whose score equals the current score is marked, so tied scores
                 // highlight several rows.
                 topScoreTilePanels[a].Init(new TopScoreTilePanelScript.ViewModel() {
-                    isMarked = tile.hasCurrentScore && tile.currentScore == tile.topScoreList[a].score,
-                    topScoreAndDate = tile.topScoreList[a]
+                    isMarked = viewModel.hasCurrentScore && viewModel.currentScore == viewModel.topScoreList[a].score,
+                    topScoreAndDate = viewModel.topScoreList[a]
                 });
             }
         }
         // The time attack label appears only in TIMER mode. The try-again button appears only
         // after a just-played score.
-        timeAttackLabel.gameObject.SetActive(tile.gameMode == GameMode.TIMER);
-        tryAgainButtonGO.SetActive(tile.hasCurrentScore);
+        timeAttackLabel.gameObject.SetActive(viewModel.gameMode == GameMode.TIMER);
+        tryAgainButtonGO.SetActive(viewModel.hasCurrentScore);
         gameObject.SetActive(true);
 
     }
