@@ -138,7 +138,7 @@ public class TutorialScrollPanel : MonoBehaviour, IBeginDragHandler, IEndDragHan
 
     private int GetNearIndexInCurrentState() {
         // Whole-unit page from the offset. An offset of 1000 with width 400 gives page index 2 and
-        // remainder 200, which rounds up to page 3.
+        // remainder 200, which rounds up to page index 3.
         int pageIndex = (int)(-scrollRect.content.anchoredPosition.x) / (int)rectTransform.rect.size.x;
         int remainder = (int)(-scrollRect.content.anchoredPosition.x) % (int)rectTransform.rect.size.x;
         if (remainder >= rectTransform.rect.size.x / 2) {
